@@ -30,6 +30,7 @@ public class GameManager : MonoBehaviour {
     void OnDestroy() {
         CanvasController.OnReady -= TimeScale;
         CanvasController.OnBattle -= TimeScale;
+        SceneManager.sceneLoaded -= OnLevelLoaded;
     }
 
     void TimeScale(float scale) {

@@ -44,6 +44,7 @@ public class SFXManager : MonoBehaviour {
         CanvasController.OnReady += PlayReady;
         CanvasController.OnBattle += PlayBattle;
         CanvasController.OnWinner += PlayWinner;
+        Deathzone.onPlayerDead += playDeaths;
     }
 
     private void OnDisable()
@@ -55,6 +56,7 @@ public class SFXManager : MonoBehaviour {
         CanvasController.OnReady -= PlayReady;
         CanvasController.OnBattle -= PlayBattle;
         CanvasController.OnWinner -= PlayWinner;
+        Deathzone.onPlayerDead -= playDeaths;
     }
 
     /// <summary>

@@ -7,6 +7,8 @@ public class SkillManager : MonoBehaviour {
     private Shockwave shockwave;
     [SerializeField]
     private Landmine landmine;
+    [SerializeField]
+    private Charge charge;
 
     private InputManager inputManager;
     private SkillBase currentSpell;
@@ -25,6 +27,7 @@ public class SkillManager : MonoBehaviour {
         // unmatched name throws at lookup.
         skills.Add("Shockwave", shockwave);
         skills.Add("LandMine", landmine);
+        skills.Add("Charge", charge);
     }
 
     private void Update() {
