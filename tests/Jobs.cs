@@ -52,6 +52,12 @@ public abstract class GameTest {
         Object.Instantiate(prefab, player.transform.position, Quaternion.identity).name = skill;
         Host.Run(0.05f);
     }
+
+    protected static void Cast(InputManager player, string skill, float seconds) {
+        GiveOrb(player, skill);
+        Host.Press("J" + player.gamepadNumber + "_Cast");
+        Host.Run(seconds);
+    }
 }
 
 public class Jobs : GameTest {
@@ -188,10 +194,8 @@ public class Jobs : GameTest {
     public void ShockwaveSkill() {
         StartGame();
         var players = Players;
-        GiveOrb(players[0], "Shockwave");
         Place(players[1], -2);
-        Host.Press("J1_Cast");
-        Host.Run(0.25f);
+        Cast(players[0], "Shockwave", 0.25f);
         Assert.True(Body(players[1]).velocity.x > 20);
         Assert.Equal(0, Body(players[0]).velocity.x);
         Assert.Equal(1, Count("particles: ShockwaveVFX"));
@@ -203,9 +207,7 @@ public class Jobs : GameTest {
     public void LandmineSkill() {
         StartGame();
         var players = Players;
-        GiveOrb(players[0], "LandMine");
-        Host.Press("J1_Cast");
-        Host.Run(1.2f);
+        Cast(players[0], "LandMine", 1.2f);
         GameObject mine = Host.Find("Mine(Clone)");
         Assert.Equal(-4, mine.transform.position.x);
 
@@ -220,9 +222,7 @@ public class Jobs : GameTest {
     public void ChargeSkill() {
         StartGame();
         var players = Players;
-        GiveOrb(players[0], "Charge");
-        Host.Press("J1_Cast");
-        Host.Run(0.2f);
+        Cast(players[0], "Charge", 0.2f);
         Assert.Equal(1, Count("Casted Charge"));
         Assert.Equal(1, Count("particles: DashEffect"));
         Assert.InRange(Body(players[0]).velocity.x, 6, 8);

@@ -68,12 +68,10 @@ public class Rules : GameTest {
     public void ShockwaveFallsToHalfAtItsEdge() {
         StartGame(4);
         var players = Players;
-        GiveOrb(players[0], "Shockwave");
         Place(players[1], -3);
         Place(players[2], -7.9f);
         Place(players[3], 1.5f);
-        Host.Press("J1_Cast");
-        Host.Run(0.3f);
+        Cast(players[0], "Shockwave", 0.3f);
         float ratio = -Body(players[2]).velocity.x / Body(players[1]).velocity.x;
         Assert.InRange(ratio, 0.5f, 0.6f);
         Assert.Equal(0, Body(players[3]).velocity.x);
@@ -83,9 +81,7 @@ public class Rules : GameTest {
     public void MineIgnoresPlayersUntilArmed() {
         StartGame();
         var players = Players;
-        GiveOrb(players[0], "LandMine");
-        Host.Press("J1_Cast");
-        Host.Run(0.1f);
+        Cast(players[0], "LandMine", 0.1f);
         Place(players[1], -3.2f);
         Host.Run(0.5f);
         Assert.True(Host.Find("Mine(Clone)"));
