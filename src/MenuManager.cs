@@ -79,6 +79,7 @@ public class MenuManager : MonoBehaviour {
         // Players are handed over through LevelData, where GameManager reads them in its Start.
         LevelData.Instance.Players = joinedPlayers.ToArray();
         gong.Play();
+        enabled = false;
         StartCoroutine(LoadGame());
     }
 

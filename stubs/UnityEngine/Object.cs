@@ -110,6 +110,7 @@ namespace UnityEngine {
 
     public class MonoBehaviour : Component {
         internal bool awoken, started;
+        public bool enabled = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
