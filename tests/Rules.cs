@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +48,7 @@ public class Rules : GameTest {
         Host.Run(0.7f);
         Host.Press("J1_Hit");
         Frame();
-        Assert.Equal(1, Host.Lines.Count(l => l.EndsWith("trigger: Dash")));
+        Assert.Equal(1, Count("trigger: Dash"));
 
         Place(players[1], players[0].transform.position.x + 0.5f);
         Frame();
@@ -61,7 +60,7 @@ public class Rules : GameTest {
         Host.Run(0.1f);
         Host.Press("J1_Hit");
         Frame();
-        Assert.Equal(2, Host.Lines.Count(l => l.EndsWith("trigger: Dash")));
+        Assert.Equal(2, Count("trigger: Dash"));
     }
 
     [Fact]
