@@ -69,9 +69,9 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void OnPlayerDeath(GameObject player) {
         InputManager dead = player.GetComponent<InputManager>();
-        int gamepad = dead.PlayerNumber;
+        int playerNumber = dead.PlayerNumber;
         currentPlayers--;
-        isDead[gamepad] = true;
+        isDead[playerNumber] = true;
 
         // When one player is left standing, the round ends.
         if (currentPlayers == 1)
