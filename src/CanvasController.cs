@@ -7,10 +7,10 @@ using UnityEngine.UI;
 /// </summary>
 public class CanvasController : MonoBehaviour {
     public delegate void ReadyEvents(float timeScale);
-    public delegate void ReadyEvents2();
+    public delegate void WinnerEvents();
     public static event ReadyEvents OnReady;
     public static event ReadyEvents OnBattle;
-    public static event ReadyEvents2 OnWinner;
+    public static event WinnerEvents OnWinner;
 
     [SerializeField] private Text winnerText;
 
