@@ -66,8 +66,7 @@ public class Headbutt : MonoBehaviour {
         if (remainingTime <= 0)
             return;
 
-        var go = collision.collider;
-        Rigidbody2D rb = go.attachedRigidbody;
+        Rigidbody2D rb = collision.collider.attachedRigidbody;
         // The push follows this player's own velocity at contact, not the dash direction.
         rb.AddForce(motor.Velocity.normalized * strength, ForceMode2D.Impulse);
     }

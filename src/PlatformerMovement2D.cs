@@ -60,9 +60,8 @@ public class PlatformerMovement2D : MonoBehaviour {
         Move(inputManager.X, inputManager.IsJumping);
 
         bool wasGrounded = isGrounded;
-        Collider2D gr = Physics2D.OverlapCircle(groundCheck.position, groundedRadius, ground);
         // Any collider on the ground layers within groundedRadius of groundCheck counts as ground.
-        isGrounded = gr != null ? true : false;
+        isGrounded = Physics2D.OverlapCircle(groundCheck.position, groundedRadius, ground) != null;
 
         // If I was not already grounded but just landed, invoke Grounded event
         if (!wasGrounded && isGrounded && OnGrounded != null) {
@@ -96,8 +95,7 @@ public class PlatformerMovement2D : MonoBehaviour {
         }
 
         #region Horizontal Movement
-        bool canAddForce = CanAddForce(horizontal);
-        if (canAddForce) {
+        if (CanAddForce(horizontal)) {
             rigidbody.AddForce(Vector2.right * (horizontal * moveForce));
         }
         #endregion
