@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Dashes toward the stick direction, and while the dash is active, knocks back any player it
+/// hits.
+/// </summary>
 [RequireComponent(typeof(InputManager))]
 [RequireComponent(typeof(PlatformerMovement2D))]
 public class Headbutt : MonoBehaviour {
@@ -10,10 +14,6 @@ public class Headbutt : MonoBehaviour {
     [SerializeField] private string playerTag;
     [SerializeField] private bool isDebug;
 
-    /// <summary>
-    /// Dashes toward the stick direction, and while the dash is active, knocks back any player it
-    /// hits.
-    /// </summary>
     private InputManager inputManager;
     private PlatformerMovement2D motor;
     private float remainingTime;
